@@ -72,7 +72,6 @@ namespace RoChocoa{
 			// 
 			// buttonOk
 			// 
-			this.buttonOk.DialogResult = System.Windows.Forms.DialogResult.OK;
 			this.buttonOk.Location = new System.Drawing.Point(136, 288);
 			this.buttonOk.Name = "buttonOk";
 			this.buttonOk.Size = new System.Drawing.Size(64, 24);
@@ -279,7 +278,7 @@ namespace RoChocoa{
 		
 	    /// <summary>
 	    /// A non-numeric or non-positive interval disables auto search, sets interval to 0 and
-	    /// keeps the dialog open via DialogResult.None.
+	    /// keeps the dialog open; DialogResult becomes OK only here, once the interval is good.
 	    /// </summary>
 	    private void ok_Click(object sender, System.EventArgs e){
 			bool flag = false;
@@ -308,6 +307,7 @@ namespace RoChocoa{
 				clienttype = 1;
 			}
 			if(flag == false){
+				this.DialogResult = DialogResult.OK;
 				this.Close();
 			}
 		}
