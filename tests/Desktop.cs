@@ -23,7 +23,8 @@ namespace RoChocoa.Tests
 		static readonly string file = Path.Combine(Dir, "desktop.txt");
 		static readonly string log = Path.Combine(Dir, "stub.log");
 		static int handles;
-		public static readonly int Game, ChocoaA, ChocoaB, LimeChat;
+		public static readonly int Game, ChocoaA, ChocoaB;
+		public static int LimeChat;
 
 		static Desktop()
 		{
@@ -54,6 +55,12 @@ namespace RoChocoa.Tests
 				handles++;
 			}
 			return handle;
+		}
+
+		/// <summary>Waits until the stand-in gives this title for the handle ("" once it is closed).</summary>
+		public static bool Shows(int handle, string title)
+		{
+			return Until(delegate { return WinApi._GetWindowText((IntPtr)handle, 260) == title; });
 		}
 
 		public static string[] Log()
