@@ -82,8 +82,11 @@ static void ReadLines(void)
 	fclose(f);
 }
 
+static __thread int watcher;	/* set on the stand-in's own thread */
+
 static void *Watch(void *unused)
 {
+	watcher = 1;
 	for (;;) {
 		usleep(100000);
 		ReadLines();
@@ -306,26 +309,44 @@ static void Deliver(HWND hWnd, UINT msg, uint32_t wParam, LPARAM lParam)
 		fflush(log);
 }
 
-/* Any other handle is the program's own form: XplatUI.SendMessage / PostMessage through Mono. */
+/*
+ * Any other handle is the program's own form: XplatUI.SendMessage / PostMessage through Mono's
+ * embedding API. A thread of the program's comes here from a P/Invoke and is switched into the
+ * runtime's running state for the call and back. This file's own thread is attached for the call
+ * and fully detached after it: left attached, Mono's shutdown would wait for it forever.
+ */
 static int ToForm(const char *method, HWND hWnd, UINT msg, WPARAM wParam, LPARAM lParam)
 {
 	void *(*image_loaded)(const char *) = dlsym(RTLD_DEFAULT, "mono_image_loaded");
 	void *(*class_from_name)(void *, const char *, const char *) = dlsym(RTLD_DEFAULT, "mono_class_from_name");
 	void *(*method_from_name)(void *, const char *, int) = dlsym(RTLD_DEFAULT, "mono_class_get_method_from_name");
 	void *(*runtime_invoke)(void *, void *, void **, void **) = dlsym(RTLD_DEFAULT, "mono_runtime_invoke");
-	void *(*thread_attach)(void *) = dlsym(RTLD_DEFAULT, "mono_thread_attach");
 	void *(*root_domain)(void) = dlsym(RTLD_DEFAULT, "mono_get_root_domain");
-	void *image, *klass, *exception = NULL;
+	void *(*thread_attach)(void *) = dlsym(RTLD_DEFAULT, "mono_thread_attach");
+	void (*thread_detach)(void *) = dlsym(RTLD_DEFAULT, "mono_thread_detach");
+	void (*info_detach)(void) = dlsym(RTLD_DEFAULT, "mono_thread_info_detach");
+	void *(*enter)(void *, void **) = dlsym(RTLD_DEFAULT, "mono_threads_attach_coop");
+	void (*leave)(void *, void **) = dlsym(RTLD_DEFAULT, "mono_threads_detach_coop");
+	void *image, *klass, *thread = NULL, *cookie = NULL, *stack, *exception = NULL;
 	void *args[4] = { &hWnd, &msg, &wParam, &lParam };
 
-	if (thread_attach == NULL)
+	if (root_domain == NULL)
 		return 0;
-	thread_attach(root_domain());
-	if ((image = image_loaded("System.Windows.Forms")) == NULL)
-		return 0;
-	klass = class_from_name(image, "System.Windows.Forms", "XplatUI");
-	runtime_invoke(method_from_name(klass, method, 4), NULL, args, &exception);
-	return exception == NULL;
+	if (watcher)
+		thread = thread_attach(root_domain());
+	else
+		cookie = enter(root_domain(), &stack);
+	if ((image = image_loaded("System.Windows.Forms")) != NULL) {
+		klass = class_from_name(image, "System.Windows.Forms", "XplatUI");
+		runtime_invoke(method_from_name(klass, method, 4), NULL, args, &exception);
+	}
+	if (watcher) {
+		thread_detach(thread);
+		info_detach();
+	}
+	else
+		leave(cookie, &stack);
+	return image != NULL && exception == NULL;
 }
 
 /* Table windows (open or closed) take the message here; any other handle is the form's. */

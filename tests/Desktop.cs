@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Reflection;
+using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using RoChocoa;
@@ -22,12 +24,14 @@ namespace RoChocoa.Tests
 		public static readonly string Dir = Path.Combine(Path.GetTempPath(), "rochocoa-tests-" + Guid.NewGuid().ToString("N"));
 		static readonly string file = Path.Combine(Dir, "desktop.txt");
 		static readonly string log = Path.Combine(Dir, "stub.log");
-		static int handles;
+		static int handles, settled;
 		public static readonly int Game, ChocoaA, ChocoaB;
 		public static int LimeChat;
 
 		static Desktop()
 		{
+			// An exception in the form fails the test instead of opening Mono's modal error dialog.
+			Application.SetUnhandledExceptionMode(UnhandledExceptionMode.ThrowException);
 			Directory.CreateDirectory(Dir);
 			Directory.SetCurrentDirectory(Dir);
 			Environment.SetEnvironmentVariable("STUB_DESKTOP", file);
@@ -68,18 +72,43 @@ namespace RoChocoa.Tests
 			return File.Exists(log) ? File.ReadAllLines(log) : new string[0];
 		}
 
-		/// <summary>Presses keys, then waits until the log has grown by the lines expected.</summary>
-		public static string[] Keys(int expected, params string[] keys)
+		/// <summary>
+		/// Presses keys, waits until the stand-in has read them and the form has handled what they
+		/// posted, and returns the log lines that they added.
+		/// </summary>
+		public static string[] Press(params string[] keys)
 		{
 			int before = Log().Length;
 			foreach ( string key in keys ) {
 				Command("key " + key);
 			}
-			Assert.True(Until(delegate { return Log().Length >= before + expected; }), "the keys' messages did not arrive");
+			Settle();
 			string[] lines = Log();
 			string[] added = new string[lines.Length - before];
 			Array.Copy(lines, before, added, 0, added.Length);
 			return added;
+		}
+
+		/// <summary>Waits until the stand-in has read every line so far (it retitles the game window last).</summary>
+		public static void Settle()
+		{
+			string title = "Ragnarok " + (++settled);
+			Command("title " + Game + " " + title);
+			Assert.True(Shows(Game, title));
+			Pump(100);
+		}
+
+		/// <summary>Puts text on the X clipboard, as a user's copy would.</summary>
+		public static void Clip(string text)
+		{
+			ProcessStartInfo info = new ProcessStartInfo("xclip", "-selection clipboard");
+			info.UseShellExecute = false;
+			info.RedirectStandardInput = true;
+			Process xclip = Process.Start(info);
+			byte[] bytes = Encoding.UTF8.GetBytes(text);
+			xclip.StandardInput.BaseStream.Write(bytes, 0, bytes.Length);
+			xclip.StandardInput.Close();
+			xclip.WaitForExit();
 		}
 
 		/// <summary>The settings file in the format UserData.Save writes, each change replacing its key.</summary>
