@@ -16,13 +16,19 @@ namespace RoChocoa
 			// starts.
 			Form1 rochocoaForm = new Form1();
 			if ( rochocoaForm.StartHiddenWindow ) {
-				// Runs a message loop with no main form: the window stays hidden and closing it
-				// does not end this loop.
+				// Runs a message loop with no main form, so the window stays hidden; closing the
+				// form (終了) ends this loop.
+				rochocoaForm.Closed += new EventHandler(ApplicationMain.rochocoaForm_Closed);
 				Application.Run();
 			}
 			else {
 				Application.Run(rochocoaForm);
 			}
+		}
+
+		private static void rochocoaForm_Closed(object sender, EventArgs e)
+		{
+			Application.ExitThread();
 		}
 	}
 }

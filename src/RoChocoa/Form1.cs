@@ -123,6 +123,9 @@ namespace RoChocoa
 				{
 					components.Dispose();
 				}
+				// Mono's NotifyIcon does not join the container it is given; left to its
+				// finalizer, it blocks the end of the process while a tray is running.
+				notifyIcon2.Dispose();
 			}
 			base.Dispose( disposing );
 		}
@@ -470,6 +473,11 @@ namespace RoChocoa
 				SaveUserData();
 				SetTimer();
                 SetNotify();
+				// The hook posts to the handle it was given, and SetNotify may have made a new one.
+				if ( menuStart.Checked == true ) {
+					ResetHook();
+					SetHook(hWnd);
+				}
                 SetClientType();
 			}
 			dialog.Dispose();
@@ -558,7 +566,13 @@ namespace RoChocoa
 		{
 			// A relative path, so it is resolved against the current working directory.
 			string	htmlPath = "index.html";
-			Process.Start(htmlPath);
+			try {
+				Process.Start(htmlPath);
+			}
+			catch ( System.ComponentModel.Win32Exception ) {
+				// Mono does not hand a document that is not a program to xdg-open itself.
+				Process.Start("xdg-open", htmlPath);
+			}
 		}
 
 		private void menuVersion_Click(object sender, System.EventArgs e)
