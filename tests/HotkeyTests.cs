@@ -16,7 +16,7 @@ namespace RoChocoa.Tests
 				+ box + " " + boxClass + " WM_KEYUP 0x0D";
 		}
 
-		static string CtrlTab(int client)
+		internal static string CtrlTab(int client)
 		{
 			int box = client + 1;
 			return box + " Edit WM_KEYDOWN 0x11," + box + " Edit WM_KEYDOWN 0x09," + box + " Edit WM_KEYUP 0x09," + box + " Edit WM_KEYUP 0x11";
@@ -92,8 +92,7 @@ namespace RoChocoa.Tests
 			Desktop.Press("ctrl 21");
 			Assert.Equal("対象のLimeChatを選んでください。", Desktop.Get<Label>(form, "label1").Text);
 			Assert.Equal("LimeChatの検索(&F)", Desktop.Get<MenuItem>(form, "menuFinder").Text);
-			Assert.Equal(new object[] { "#c - LimeChat" }, new object[] { list.Items[0] });
-			Assert.Single(list.Items);
+			Assert.Equal(new string[] { "#c - LimeChat" }, SearchTests.Items(form));
 			Desktop.Clip("lime");
 			Assert.Equal(Relayed(Desktop.LimeChat, "TEditEx", "lime"), string.Join(",", Desktop.Press("shift 0D")));
 

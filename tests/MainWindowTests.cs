@@ -37,14 +37,8 @@ namespace RoChocoa.Tests
 			Assert.True(timer.Enabled);
 			Assert.Equal(300, timer.Interval);
 			// Ctrl+Right still reaches the form (its handle changed with the taskbar setting); Ctrl+3 is off.
-			Assert.Equal(CtrlTabTo(Desktop.ChocoaB), Desktop.Press("ctrl 33", "ctrl 27", "ctrl 28"));
+			Assert.Equal(HotkeyTests.CtrlTab(Desktop.ChocoaB), string.Join(",", Desktop.Press("ctrl 33", "ctrl 27", "ctrl 28")));
 			form.Dispose();
-		}
-
-		static string[] CtrlTabTo(int client)
-		{
-			int box = client + 1;
-			return new string[] { box + " Edit WM_KEYDOWN 0x11", box + " Edit WM_KEYDOWN 0x09", box + " Edit WM_KEYUP 0x09", box + " Edit WM_KEYUP 0x11" };
 		}
 
 		[Fact]

@@ -6,7 +6,7 @@ namespace RoChocoa.Tests
 {
 	public class SearchTests
 	{
-		static string[] Items(Form1 form)
+		internal static string[] Items(Form1 form)
 		{
 			ListBox list = Desktop.Get<ListBox>(form, "ListBox1");
 			string[] items = new string[list.Items.Count];
