@@ -131,15 +131,15 @@ namespace RoChocoa{
 			}
 			if(clientNum > 0) {
 				ListBox1.SelectionMode = SelectionMode.One;
-				bool flag = false;
+				bool reselected = false;
 				for(int i=0; i<clientNum; i++){
 					if(hCurrentClient == clientObj[i].HClient){
 						ListBox1.SelectedIndex = i;
-						flag = true;
+						reselected = true;
 						break;
 					}
 				}
-				if(!flag){
+				if(!reselected){
 					ListBox1.SelectedIndex = 0;
 				}
 			}
@@ -202,18 +202,18 @@ namespace RoChocoa{
 				}
 			}
 			
-			bool hasName = false;
+			bool nameChanged = false;
 			string name;
 			for(int i=0; i<clientNum; i++){
 				name = WinApi._GetWindowText(clientObj[i].HClient, MAX_PATH);
 				if(clientObj[i].WindowName != name){
 					clientObj[i].WindowName = name;
-					hasName = true;
+					nameChanged = true;
 				}
 			}
 			// Rebuild the list only if a title changed, preserving the selection when it is still
 			// in range, otherwise selecting row 0.
-			if(hasName){
+			if(nameChanged){
 				int sel = 0;
 				if(0 <= ListBox1.SelectedIndex && ListBox1.SelectedIndex < clientNum){
 					sel = ListBox1.SelectedIndex;

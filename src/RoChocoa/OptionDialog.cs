@@ -281,7 +281,7 @@ namespace RoChocoa{
 	    /// keeps the dialog open; DialogResult becomes OK only here, once the interval is good.
 	    /// </summary>
 	    private void ok_Click(object sender, System.EventArgs e){
-			bool flag = false;
+			bool badInterval = false;
 			this.tasktray = this.checkBoxUseTaskTray.Checked;
 			this.window = this.checkBoxHiddenWindow.Checked;
 			this.timer = this.checkBoxAutoSearch.Checked;
@@ -293,7 +293,7 @@ namespace RoChocoa{
 			} catch {
 				this.timer = false;
 				this.interval = 0;
-				flag = true;
+				badInterval = true;
 				this.DialogResult = DialogResult.None;
 				MessageBox.Show("検索頻度に適切な数値を入力して下さい", "フォーマットエラー");
 			}
@@ -306,7 +306,7 @@ namespace RoChocoa{
 			} else if(radioButtonLimeChat.Checked == true){
 				clienttype = 1;
 			}
-			if(flag == false){
+			if(badInterval == false){
 				this.DialogResult = DialogResult.OK;
 				this.Close();
 			}

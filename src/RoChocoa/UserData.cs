@@ -4,8 +4,8 @@ using System.Drawing;
 
 namespace RoChocoa {
 	/// <summary>
-	/// Settings persisted as key=value lines; the indexstr order is the str2 order used by Load and
-	/// Save.
+	/// Settings persisted as key=value lines; the indexstr order is the order of the values that
+	/// Load and Save use.
 	/// </summary>
 	public class UserData {
 		private	const string	filename	= "RoChocoa.ini";
@@ -36,36 +36,36 @@ namespace RoChocoa {
 		/// On a read failure the fields keep their current values.
 		/// </summary>
 		public void Load(){
-			string[] str = FileAccessControl.ReadWriteLineWin.FileRead(filename);
-			if(str == null){
+			string[] lines = FileAccessControl.ReadWriteLineWin.FileRead(filename);
+			if(lines == null){
 				MessageBox.Show("iniファイルの読み出しに失敗しました。\n初期設定に戻します。", "初期化エラー");
 				return;
 			}
 			try{
-				string[] str2 = new string[indexstr.Length];
+				string[] values = new string[indexstr.Length];
 				// Keys match only at line start; a later duplicate line overwrites an earlier one,
 				// and section headers are ignored.
-				for(int i=0; i<str.Length; i++){
+				for(int i=0; i<lines.Length; i++){
 					for(int j=0; j<indexstr.Length; j++){
-						if(str[i].IndexOf(indexstr[j]) ==0){
-							str2[j] = str[i].Substring(indexstr[j].Length);
+						if(lines[i].IndexOf(indexstr[j]) ==0){
+							values[j] = lines[i].Substring(indexstr[j].Length);
 						}
 					}
 				}
 				// Any missing or malformed key throws here; fields assigned before the failure
 				// keep their new values and the rest stay unchanged.
-				this.location.X = Convert.ToInt32(str2[0]);
-				this.location.Y = Convert.ToInt32(str2[1]);
+				this.location.X = Convert.ToInt32(values[0]);
+				this.location.Y = Convert.ToInt32(values[1]);
 				// Only the exact text "True", as written by bool.ToString, gives true.
-				this.tasktray = (str2[2]=="True")? true:false;
-				this.window   = (str2[3]=="True")? true:false;
-				this.timer    = (str2[4]=="True")? true:false;
-				this.interval = Convert.ToInt32(str2[5]);
-				this.ctrlcursol = (str2[6]=="True")? true:false;
-				this.ctrlnum = (str2[7]=="True")? true:false;
-				this.ctrlpage = (str2[8]=="True")? true:false;
+				this.tasktray = (values[2]=="True")? true:false;
+				this.window   = (values[3]=="True")? true:false;
+				this.timer    = (values[4]=="True")? true:false;
+				this.interval = Convert.ToInt32(values[5]);
+				this.ctrlcursol = (values[6]=="True")? true:false;
+				this.ctrlnum = (values[7]=="True")? true:false;
+				this.ctrlpage = (values[8]=="True")? true:false;
 				// Client type is stored by enum name, e.g. "LimeChat" parses to 1.
-				this.clienttype = (int)Enum.Parse(typeof(ClientName), str2[9]);
+				this.clienttype = (int)Enum.Parse(typeof(ClientName), values[9]);
 			} catch {
 				MessageBox.Show("iniファイルの解析に失敗しました。", "初期化エラー");
 			}
