@@ -55,7 +55,7 @@ namespace FileAccessControl
             // 本当に必要なサイズに合わせなおす
             sr.Close();
             // Copies only the lines that were read, so callers never see the unused slots.
-            retdata = new string[(uint)line];
+            retdata = new string[line];
             for(int i=0;i<line;i++)
                 retdata[i] = fileBuf[i];
 

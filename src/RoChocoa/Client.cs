@@ -86,7 +86,7 @@ namespace RoChocoa
 			}
 
 			/// アクティブなウインドウが取得してＩＤであるか確認
-			hRoFindWindow = FindWindow("Ragnarok", 0);
+			hRoFindWindow = FindWindow("Ragnarok", NULL);
 			hFore = GetForegroundWindow();
 			roClient = WinApi._GetClassName(hFore, MAX_PATH);
 			// Only acts while the game window is in the foreground, so hotkeys pressed in other

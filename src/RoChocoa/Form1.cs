@@ -704,14 +704,14 @@ namespace RoChocoa
 							// Page Up and Page Down cycle the client type through 0 and 1,
 							// wrapping at both ends; for example, 1 followed by Page Up becomes 0.
 							clientType++;
-							if ( clientType >= 2 ) {
+							if ( clientType >= (int)UserData.ClientName.EndNum ) {
 								clientType = 0;
 							}
 						}
 						if ( (int)m.WParam == VK_NEXT ) {
 							clientType--;
 							if ( clientType < 0 ) {
-								clientType = 1;
+								clientType = (int)UserData.ClientName.EndNum - 1;
 							}
 						}
 						// Refreshes the labels and searches again for the new type; the setting is

@@ -44,7 +44,7 @@ namespace RoChocoa{
 		//現在選択しているクライアント
 		static int clientSelected = 0;
 		//ROクライアントのハンドル
-		static IntPtr hRoClient = (IntPtr)0;
+		static IntPtr hRoClient = IntPtr.Zero;
 		
 		public static int ClientType{
 			get{return clientType;}
@@ -112,7 +112,7 @@ namespace RoChocoa{
 			if(0 <= ListBox1.SelectedIndex && ListBox1.SelectedIndex < clientNum){
 				hCurrentClient	= clientObj[ListBox1.SelectedIndex].HClient;
 			} else {
-				hCurrentClient	= (IntPtr)0;
+				hCurrentClient	= IntPtr.Zero;
 			}
 			clientNum = 0;
 			// The native enumeration is expected to call back into PickupClient, which is what
@@ -179,7 +179,7 @@ namespace RoChocoa{
 			hTemp = GetWindow(hTemp, GW_HWNDFIRST);
 			while(IsClient(hTemp) == false){	//clientの最初を探す
 				hTemp = GetWindow(hTemp, GW_HWNDNEXT);
-				if(hTemp == (IntPtr)0){
+				if(hTemp == IntPtr.Zero){
 					SearchAndSet(ListBox1);
 					return;
 				}
@@ -192,7 +192,7 @@ namespace RoChocoa{
 				if(IsClient(hTemp)){
 					count++;
 				}
-				if(hTemp == (IntPtr)0){
+				if(hTemp == IntPtr.Zero){
 					if(count <= clientNum){
 						break;
 					} else {
